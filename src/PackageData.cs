@@ -1,0 +1,5 @@
+//package 存储数据  选择了那个package
+public class PackageData{
+	public int Id;
+	public bool isNew;
+}
