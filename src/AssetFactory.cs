@@ -25,7 +25,7 @@ public class AssetFactory : MonoBehaviour
         }
     }
 
-    public void getAsset(string fullpath, BackObj backobj, GameObject callbackObj)
+    public void getAsset(string fullpath, BackObj backobj, GameObject callbackObj = null)
     {
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {

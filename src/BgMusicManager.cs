@@ -18,15 +18,15 @@ public class BgMusicManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Plays the current clip whatever UserInfo.isbgOn says; only the clip overload checks that
-    /// setting.
+    /// Plays the current clip only while UserInfo.isbgOn is set, like the clip overload.
     /// </summary>
     public void play()
     {
-        audio.Play();
-        audio.loop = true;
-
-
+        if (UserInfo.isbgOn)
+        {
+            audio.Play();
+            audio.loop = true;
+        }
     }
 
     public void play(AudioClip clip, bool isloop)

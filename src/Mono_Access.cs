@@ -6,8 +6,8 @@ using FileUpdate;
 public class Mono_Access : MonoBehaviour
 {
     ///当前需加载的文件队列
-    Queue<FileData> m_files;
-    FileData m_select;
+    Queue<FileUpdate.FileData> m_files;
+    FileUpdate.FileData m_select;
 
 	void Start ()
     {
@@ -26,7 +26,7 @@ public class Mono_Access : MonoBehaviour
     {
         if (m_files.Count > 0)
         {
-            FileData file = m_files.Dequeue();
+            FileUpdate.FileData file = m_files.Dequeue();
         }
         else
         {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Created by code on first use, so connectCircle and Toast stay null unless something assigns
-/// them.
+/// The scene's entity registers itself in Awake and is kept across scenes; only without one is an
+/// empty entity created on first use.
 /// </summary>
 public class NetConnectEntity : MonoBehaviour {
 	static NetConnectEntity _instance;
@@ -14,6 +14,16 @@ public class NetConnectEntity : MonoBehaviour {
 				DontDestroyOnLoad(obj);
 			}
 			return _instance;
+		}
+	}
+
+	void Awake(){
+		if(_instance==null){
+			_instance=this;
+			DontDestroyOnLoad(gameObject);
+		}
+		else{
+			Destroy(gameObject);
 		}
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class NetWorkStatusUtil : MonoBehaviour
 {
     /// <summary>
-    /// Every path returns false, whatever the reachability.
+    /// True while the device is connected by LAN or carrier.
     /// </summary>
     public bool isConnecting()
     {
@@ -13,9 +13,9 @@ public class NetWorkStatusUtil : MonoBehaviour
         }
         else if (Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
         {
-            return false;
+            return true;
         }
 
-        return false;
+        return true;
     }
 }

@@ -245,7 +245,7 @@ public class VersionUpdateManager : MonoBehaviour {
 		{
 			if(necessaryFile.Contains(DataManager.instance.UndownloadFile[i]))
 			{
-				DownloadUtil.instance.addDownloadMisson (DataManager.instance.fileDictionary[DataManager.instance.UndownloadFile[i]].HttpName, downloadCallBack);
+				DownloadUtil.instance.addDownloadMisson (DataManager.instance.fileDictionary[DataManager.instance.UndownloadFile[i]].HttpName, downloadCallBack, null);
 				totalDownloadNum++;
 			}
 		}
@@ -309,7 +309,7 @@ public class VersionUpdateManager : MonoBehaviour {
 
 		for (int i = 0; i < piList.Count; i++) {
 			if (DataManager.instance.UndownloadFile.Contains (piList [i].fileName)) {
-				DownloadUtil.instance.addDownloadMisson (DataManager.instance.fileDictionary [piList [i].fileName].HttpName, null);
+				DownloadUtil.instance.addDownloadMisson (DataManager.instance.fileDictionary [piList [i].fileName].HttpName);
 				totalDownloadNum++;
 			}
 
@@ -335,7 +335,7 @@ public class VersionUpdateManager : MonoBehaviour {
 
 			for (int i = 0; i < modelList.Count; i++) {
 				if (DataManager.instance.UndownloadFile.Contains (modelList [i].showImgFileName)) {
-					DownloadUtil.instance.addDownloadMisson (DataManager.instance.fileDictionary [modelList [i].showImgFileName].HttpName, null);
+					DownloadUtil.instance.addDownloadMisson (DataManager.instance.fileDictionary [modelList [i].showImgFileName].HttpName);
 					totalDownloadNum++;
 				}
 
