@@ -24,6 +24,8 @@ namespace UnityEngine
 		internal static bool building;
 		static string pendingScene;
 		static AsyncOperation pendingOp;
+		// A scene load requested and not yet run (the console waits for it).
+		internal static bool ScenePending { get { return pendingScene != null; } }
 
 		// Name of the scene that is open.
 		public static string SceneName { get; private set; }
