@@ -55,10 +55,10 @@ public class ChangeNicknameView : MonoBehaviour
         JsonData data = new JsonData();
         data["mobile"] = UserInfo.UserID;
         data["token"] = UserInfo.Token;
-        data["nickname"] = newNicknameTxt.text;
-        // Backslashes become slashes before sending; login and reset apply the same swap to the
-        // nickname they receive.
-        string str = JsonMapper.ToJson(data).Replace("\\", "/");
+        // Backslashes in the nickname become slashes before sending; login and reset apply the same
+        // swap to the nickname they receive.
+        data["nickname"] = newNicknameTxt.text.Replace("\\", "/");
+        string str = JsonMapper.ToJson(data);
 
         HttpUtil.instance.post(PathConfig.changeNicknameUrl, str, submitCallback, submitErrorCallback);
     }

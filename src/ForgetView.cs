@@ -132,8 +132,8 @@ public class ForgetView : MonoBehaviour
         {
             // The body is the bare phone number, not JSON. The button is disabled at once so a
             // second request cannot go out while this one is pending.
-            HttpUtil.instance.post(PathConfig.sendMessageUrl, phoneNumTxt.text, callbackCode, callbackCodeError);
             getCodeBtn.interactable = false;
+            HttpUtil.instance.post(PathConfig.sendMessageUrl, phoneNumTxt.text, callbackCode, callbackCodeError);
         }
         else
         {

@@ -92,7 +92,7 @@ public class RegisterView : MonoBehaviour
         data["check"] = codeTxt.text;
         data["password"] = passwordTxt.text;
 
-        string str = JsonMapper.ToJson(data).Replace("\\","/");
+        string str = JsonMapper.ToJson(data);
         HttpUtil.instance.post(PathConfig.registerUrl, str, registBack, registBackError);
     }
 
@@ -104,8 +104,8 @@ public class RegisterView : MonoBehaviour
         {
             // Request body is the bare phone number; the button stays disabled until the send
             // fails or the countdown ends.
-            HttpUtil.instance.post(PathConfig.sendMessageUrl, phoneNumTxt.text, callbackCode, callbackCodeError);
             getCodeBtn.interactable = false;
+            HttpUtil.instance.post(PathConfig.sendMessageUrl, phoneNumTxt.text, callbackCode, callbackCodeError);
         }
         else
         {

@@ -57,9 +57,10 @@ sealed class Server : IDisposable
     readonly Process process;
     readonly List<string> lines = new List<string>();
 
-    public Server(int codeSeconds = 300)
+    public Server(int codeSeconds = 300, int port = 0)
     {
-        int port = Harness.FreePort();
+        if (port == 0)
+            port = Harness.FreePort();
         Proxy = "http://127.0.0.1:" + port;
         process = Harness.Start("stubs/server", "--urls " + Proxy, Path.Combine(Harness.Root, "stubs/server"),
             new Dictionary<string, string> { { "SMS_CODE_TTL_SECONDS", codeSeconds.ToString() } });
@@ -82,21 +83,22 @@ sealed class Server : IDisposable
         throw new TimeoutException("server");
     }
 
-    // The last SMS code the server sent to that number.
-    public string Code(string number)
+    // The code of the count-th SMS the server sent to that number.
+    public string Code(string number, int count = 1)
     {
-        string code = null;
+        List<string> codes = new List<string>();
         Wait(() =>
         {
+            codes.Clear();
             foreach (string l in lines)
             {
                 Match m = Regex.Match(l, "SMS to " + number + ": (\\d{4})");
                 if (m.Success)
-                    code = m.Groups[1].Value;
+                    codes.Add(m.Groups[1].Value);
             }
-            return code != null;
+            return codes.Count >= count;
         });
-        return code;
+        return codes[count - 1];
     }
 
     public void Dispose()
@@ -106,38 +108,39 @@ sealed class Server : IDisposable
     }
 }
 
-// One run of the player: the commands go to its standard input; Out[i] is what it printed for
-// command i.
-sealed class Run
+// The player in its own process, driven through its console: Do sends one command and returns what
+// the player printed for it.
+sealed class Player : IDisposable
 {
-    public readonly List<string> Out = new List<string>();
-    public readonly bool Exited;
-    public string All { get { return string.Join("\n", Out); } }
+    readonly Process process;
+    public bool Exited { get { return process.WaitForExit(15000); } }
 
-    public Run(string data, Server server, params string[] commands)
+    public Player(string data, Server server)
     {
         // Without a server the proxy points at a closed port, so the app's host is unreachable.
         string proxy = server != null ? server.Proxy : "http://127.0.0.1:" + Harness.FreePort();
-        Process p = Harness.Start("player", "--data " + data, Harness.Root, new Dictionary<string, string> { { "http_proxy", proxy } });
-        p.ErrorDataReceived += (s, e) => { };
-        p.BeginErrorReadLine();
-        foreach (string c in commands)
-            p.StandardInput.WriteLine(c);
-        p.StandardInput.Close();
-        string current = null;
-        foreach (string line in p.StandardOutput.ReadToEnd().Split('\n'))
-        {
-            if (line.StartsWith("> "))
-            {
-                if (current != null)
-                    Out.Add(current);
-                current = "";
-            }
-            else if (current != null)
-                current += line + "\n";
-        }
-        if (current != null)
-            Out.Add(current);
-        Exited = p.WaitForExit(60000);
+        process = Harness.Start("player", "--data " + data, Harness.Root, new Dictionary<string, string> { { "http_proxy", proxy } });
+        process.ErrorDataReceived += (s, e) => { };
+        process.BeginErrorReadLine();
+    }
+
+    public string Do(string command)
+    {
+        // "wait 0" only marks the end of the command's output.
+        process.StandardInput.WriteLine(command);
+        process.StandardInput.WriteLine("wait 0");
+        string output = "", line;
+        while ((line = process.StandardOutput.ReadLine()) != null && line != "> wait 0")
+            if (!line.StartsWith("> "))
+                output += line + "\n";
+        process.StandardOutput.ReadLine();
+        return output;
+    }
+
+    public void Dispose()
+    {
+        if (!process.HasExited)
+            process.Kill(true);
+        process.WaitForExit();
     }
 }

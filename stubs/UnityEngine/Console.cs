@@ -108,7 +108,7 @@ namespace UnityEngine
 						return path + " is not active";
 					if (!s.interactable)
 						return path + " is not interactable";
-					PlayerLoop.Call(s is Button ? (Action)((Button)s).Press : ((Toggle)s).Press);
+					PlayerLoop.UiEvents.Enqueue(s is Button ? (Action)((Button)s).Press : ((Toggle)s).Press);
 					break;
 				case "type":
 					go = Find(a[0]);
@@ -118,7 +118,7 @@ namespace UnityEngine
 					if (!f.IsInteractable())
 						return a[0] + " is not active or not interactable";
 					int at = line.IndexOf(a[0], line.IndexOf(' ')) + a[0].Length;
-					PlayerLoop.Call(() => f.TypeAndSubmit(line.Substring(at).Trim()));
+					PlayerLoop.UiEvents.Enqueue(() => f.TypeAndSubmit(line.Substring(at).Trim()));
 					break;
 				case "tap":
 					Vector2 p = new Vector2(F(a[0]), F(a[1]));

@@ -127,6 +127,10 @@ namespace UnityEngine
 							Awake((MonoBehaviour)c);
 		}
 
+		// Clicks and typing the console hands in; they run inside the next frame, before Update, as
+		// Unity's EventSystem handles them during the frame.
+		internal static readonly Queue<Action> UiEvents = new Queue<Action>();
+
 		// Registers scene builders: Application.LoadLevel/LoadLevelAsync run them by name.
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -183,6 +187,8 @@ namespace UnityEngine
 					b.started = true;
 					Message(b, "Start");
 				}
+			while (UiEvents.Count > 0)
+				Call(UiEvents.Dequeue());
 			foreach (MonoBehaviour b in live)
 				if (b.started && Alive(b))
 					Message(b, "Update");
