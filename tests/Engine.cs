@@ -7,9 +7,13 @@ using UnityEngine;
 static class Engine
 {
     public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "arcolor-unit-" + Environment.ProcessId);
+    // WWW's HttpClient reads http_proxy once, so it is set before any WWW exists; a Server started
+    // on this port answers the app's host.
+    public static readonly int ProxyPort = Harness.FreePort();
 
     static Engine()
     {
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ProxyPort);
         Directory.CreateDirectory(DataPath);
         Application.persistentDataPath = DataPath;
     }
