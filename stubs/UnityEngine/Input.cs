@@ -16,13 +16,13 @@ namespace UnityEngine
 	{
 		static bool[] held = new bool[3], down = new bool[3], up = new bool[3];
 		static Touch[] m_touches = new Touch[0];
-		static Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButton(int button) { return held[button]; }
 		public static bool GetMouseButtonDown(int button) { return down[button]; }
 		public static bool GetMouseButtonUp(int button) { return up[button]; }
-		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
+		// A phone has no scroll wheel or other axis.
+		public static float GetAxis(string axisName) { return 0; }
 		public static int touchCount { get { return m_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])m_touches.Clone(); } }
 
@@ -37,11 +37,6 @@ namespace UnityEngine
 			}
 			held[button] = pressed;
 		}
-
-		public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-
-		// Host: an axis value (e.g. "Mouse ScrollWheel") for the next frame.
-		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
 		// Host: the touches of the next frame. As on a phone, the first touch also drives the mouse
 		// (position, button 0 down on Began, up on Ended). After the frame, ended touches are gone and the
@@ -61,7 +56,6 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < 3; i++)
 				down[i] = up[i] = false;
-			axes.Clear();
 			List<Touch> rest = new List<Touch>();
 			foreach (Touch t in m_touches)
 				if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)

@@ -24,12 +24,6 @@ namespace UnityEngine
 			textures[name] = value;
 		}
 
-		public Texture GetTexture(string name)
-		{
-			Texture t;
-			return textures.TryGetValue(name, out t) ? t : null;
-		}
-
 		public void SetMatrix(string name, Matrix4x4 value)
 		{
 			matrices[name] = value;
