@@ -1,5 +1,5 @@
-// Stand-in for Unity's AssetBundle: Unity's format is not rebuilt; a bundle is the text format of
-// notes/BUNDLE_FORMAT.md ("#TEXTBUNDLE 1", then one GameObject a line: path, tag, local position,
+// Stand-in for Unity's AssetBundle: Unity's format is not rebuilt; a bundle is the text format the README
+// describes under Data ("#TEXTBUNDLE 1", then one GameObject a line: path, tag, local position,
 // components with member values). Its objects are assets, outside every scene, until instantiated.
 using System;
 using System.Collections.Generic;
