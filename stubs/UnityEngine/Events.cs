@@ -45,9 +45,6 @@ namespace UnityEngine.EventSystems
 
 		void Awake() { s_current = this; }
 
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
 		// No pointer ever rests on UI here: taps go to the 3D world.
 		public bool IsPointerOverGameObject() { return false; }
 	}
@@ -60,10 +57,9 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Serialization
 {
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute
+	// Only makes the namespace exist for `using`; nothing in it is called.
+	internal static class Marker
 	{
-		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }
 

@@ -27,7 +27,8 @@ namespace UnityEngine.UI
 	{
 		public bool interactable = true;
 
-		public virtual void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
+		// Keyboard focus; nothing here takes keys but the console's `type`.
+		public virtual void Select() { }
 
 		// True when a tap on it would be taken: active, enabled and interactable.
 		public bool IsInteractable() { return interactable && isActiveAndEnabled; }
@@ -107,7 +108,6 @@ namespace UnityEngine.UI
 		{
 			if (!IsInteractable())
 				return;
-			Select();
 			StringBuilder sb = new StringBuilder();
 			foreach (char c in typed)
 				if (Accepts(sb.ToString(), c))
