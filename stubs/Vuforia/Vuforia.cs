@@ -49,17 +49,14 @@ namespace Vuforia
 
     public class ObjectTracker : Tracker
     {
-        readonly List<DataSet> active = new List<DataSet>();
-
         public DataSet CreateDataSet()
         {
             return new DataSet();
         }
 
+        // A loaded dataset's targets already exist; activating it only reports success.
         public bool ActivateDataSet(DataSet dataSet)
         {
-            if (!active.Contains(dataSet))
-                active.Add(dataSet);
             return true;
         }
     }
