@@ -12,6 +12,7 @@ public class AssetManage : MonoBase
 	
 	private Dictionary<string,object> m_assets = new Dictionary<string,object>();
 	private List<string> m_names=new List<string>();
+	private List<string> m_loadingNames=new List<string>();
 	
 	private int m_loadCount;
 	
@@ -29,8 +30,8 @@ public class AssetManage : MonoBase
 	
 	public void AddAsset(string name)
 	{
-		// Names already loaded or already queued are ignored, so each name loads at most once.
-		if(m_assets.ContainsKey(name) || m_names.Contains(name))
+		// Names already loaded, queued or loading are ignored, so each name loads at most once.
+		if(m_assets.ContainsKey(name) || m_names.Contains(name) || m_loadingNames.Contains(name))
 		{
 			return;
 		}
@@ -79,6 +80,7 @@ public class AssetManage : MonoBase
 			{
 				BackObject bo=new BackObject(LoadEnd);
 				bo.mString=m_names[0];
+				m_loadingNames.Add(bo.mString);
 				m_loadCount++;
 				LoadFromPersistent(bo.mString,bo);
 			}
@@ -101,9 +103,10 @@ public class AssetManage : MonoBase
 		{
 			m_assets.Add(bo.mString,bo.w.texture);
 		}
-		// Counts loaded assets against loaded plus still-queued ones, e.g. 3 loaded and 1 queued
-		// gives 0.75.
-		m_value=(float)m_assets.Count/(m_assets.Count+m_names.Count);
+		m_loadingNames.Remove(bo.mString);
+		// Counts loaded assets against loaded plus still-queued and still-loading ones, e.g. 3
+		// loaded, 1 queued and 1 loading gives 0.6.
+		m_value=(float)m_assets.Count/(m_assets.Count+m_names.Count+m_loadingNames.Count);
 		m_loadCount--;
 	}
 }

@@ -59,7 +59,7 @@ public class DownloadUtil : MonoBehaviour
     public void stopAndClearMisson()
     {
         // Aborts the current mission: a download already running finishes but its result is
-        // discarded because isStop is checked afterwards.
+        // discarded, because it is no longer the current mission.
         isStop = true;
         currentDownloadMisson = null;
         downloadQueue.Clear();
@@ -277,7 +277,7 @@ public class DownloadUtil : MonoBehaviour
 
         yield return misson.www;
 
-        if (!isStop)
+        if (!isStop && misson == currentDownloadMisson)
         {
             if (misson.www.error != null)
             {

@@ -34,17 +34,20 @@ public class LibraryTests
         AssetManage assets = keep.AddComponent<AssetManage>();
         Object.DontDestroyOnLoad(keep);
         SceneManage._sole._nextScene = "LibScene";
+        string[] names = { "lib/bear_ar.bundle", "lib/bear_show.png", "lib/bear_fill.bundle" };
         List<float> progress = new List<float>();
-        for (int i = 0; i < 100 && assets.m_value < 1; i++)
+        for (int i = 0; i < 100 && names.Any(n => assets.GetAsset(n) == null); i++)
         {
             Frame();
+            // Asked for again while it loads, the last name is not loaded a second time.
+            assets.AddAsset(names[2]);
             progress.Add(assets.m_value);
         }
         Assert.Equal("Loading", PlayerLoop.SceneName);
-        Assert.Contains(0.5f, progress);
-        // m_value counts loaded against loaded plus queued names, so it reads 1 while the last load
-        // is still in flight.
-        Engine.Until(() => AssetManage._sole.GetAsset("lib/bear_fill.bundle") != null);
+        // The progress reaches 1 only with the last load.
+        Assert.Equal(1f, progress.Last());
+        Assert.All(progress.Take(progress.Count - 1), v => Assert.True(v < 1));
+        Engine.Frames(0.5f);
         Assert.Equal(1f, assets.m_value);
         Assert.IsType<AssetBundle>(AssetManage._sole.GetAsset("lib/bear_ar.bundle"));
         Assert.IsType<Texture2D>(AssetManage._sole.GetAsset("lib/bear_show.png"));

@@ -67,6 +67,24 @@ public class UnitTests
     }
 
     [Fact]
+    public void AStoppedDownloadIsDroppedWhenANewMissionStartsBeforeItEnds()
+    {
+        string src = Path.Combine(Engine.DataPath, "src");
+        Directory.CreateDirectory(src);
+        File.WriteAllText(Path.Combine(src, "old.txt"), "O");
+        File.WriteAllText(Path.Combine(src, "new.txt"), "N");
+        string dst = Path.Combine(Engine.DataPath, "stopped") + "/";
+        List<string> events = new List<string>();
+        DownloadUtil.instance.addDownloadMisson("file://" + src + "/old.txt", dst + "old.txt", m => events.Add("old"), m => events.Add("old!"));
+        DownloadUtil.instance.stopAndClearMisson();
+        DownloadUtil.instance.addDownloadMisson("file://" + src + "/new.txt", dst + "new.txt", m => events.Add("new"), m => events.Add("new!"));
+        Engine.Frames(0.5f);
+        Assert.Equal(new[] { "new" }, events);
+        Assert.False(File.Exists(dst + "old.txt"));
+        Assert.Equal("N", File.ReadAllText(dst + "new.txt"));
+    }
+
+    [Fact]
     public void PhoneNumbersFollowTheCarrierPatterns()
     {
         Assert.True(PhoneNumUtil.isPhoneNumCorrect("13800000000"));
