@@ -57,8 +57,9 @@ public class ArLoadDataSet : MonoBehaviour
         if (tracker == null)
             return;
 
-        mDataset = tracker.CreateDataSet();
-        // A new DataSet is created on each attempt, including attempts whose load fails.
+        // The DataSet is created once; attempts after a failed load reuse it.
+        if (mDataset == null)
+            mDataset = tracker.CreateDataSet();
         if (mDataset.Load(path, VuforiaUnity.StorageType.STORAGE_ABSOLUTE))
         {
             tracker.ActivateDataSet(mDataset);

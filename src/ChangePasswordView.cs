@@ -111,6 +111,6 @@ public class ChangePasswordView : MonoBehaviour
 
     private void submitErrorCallback(WWW www)
     {
-
+        TipsTxt.text = "网络连接失败，请重试";
     }
 }

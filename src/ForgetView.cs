@@ -23,6 +23,7 @@ public class ForgetView : MonoBehaviour
     /// LoginBack.
     /// </summary>
     private LoginManager loginManager;
+    private string sentPhoneNum;
     public Text TipsTxt;
 
     void Start()
@@ -84,6 +85,7 @@ public class ForgetView : MonoBehaviour
         data["mobile"] = phoneNumTxt.text;
         data["password"] = passwordTxt.text;
         data["check"] = codeTxt.text;
+        sentPhoneNum = phoneNumTxt.text;
         string str = JsonMapper.ToJson(data);
         HttpUtil.instance.post(PathConfig.findPasswordUrl, str, LoginBack, LoginError);
 
@@ -96,9 +98,9 @@ public class ForgetView : MonoBehaviour
         switch (state)
         {
             case 1:
-                // The stored user switches to the number typed here, so a later token check uses
-                // it.
-                UserInfo.UserID = phoneNumTxt.text;
+                // The stored user switches to the number the reset was sent with, so a later token
+                // check uses it.
+                UserInfo.UserID = sentPhoneNum;
                 UserInfo.Token = (string)rev["token"];
                 // Same backslash-to-slash swap as nickname changes, keeping stored nicknames
                 // consistent.
@@ -124,6 +126,7 @@ public class ForgetView : MonoBehaviour
     private void LoginError(WWW w)
     {
         Debug.Log(w.error);
+        TipsTxt.text = "网络连接失败，请重试";
     }
 
     void onGetCodeBtn()

@@ -18,6 +18,8 @@ public class LoginView : MonoBehaviour
     /// Assigned through setLoginManager before any login reply arrives.
     /// </summary>
     private LoginManager loginManager;
+    // The number the last login was sent with; its reply belongs to this number.
+    private string sentPhoneNum;
     void Start()
     {
         phoneNumTxt.contentType = InputField.ContentType.DecimalNumber;
@@ -62,6 +64,7 @@ public class LoginView : MonoBehaviour
         JsonData data = new JsonData();
         data["mobile"] = phoneNumTxt.text;
         data["password"] = passwordTxt.text;
+        sentPhoneNum = phoneNumTxt.text;
         string str = JsonMapper.ToJson(data);
         HttpUtil.instance.post(PathConfig.loginUrl, str, LoginBack, LoginError);
     }
@@ -84,9 +87,9 @@ public class LoginView : MonoBehaviour
         {
             case 1:
                 TipsTxt.text = string.Empty;
-                // The user ID is taken from the field, not the reply, so editing the field before
-                // the reply arrives would change it.
-                UserInfo.UserID = phoneNumTxt.text;
+                // The user ID is the number the login was sent with, even if the field was
+                // edited before the reply arrived.
+                UserInfo.UserID = sentPhoneNum;
                 UserInfo.nickname = ((string)rev["nickname"]).Replace("\\", "/");
                 UserInfo.Token = (string)rev["token"];
                 loginManager.onLoginSuccess();
@@ -109,5 +112,6 @@ public class LoginView : MonoBehaviour
     private void LoginError(WWW w)
     {
         Debug.Log(w.error);
+        TipsTxt.text = "网络连接失败，请重试";
     }
 }

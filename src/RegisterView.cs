@@ -21,6 +21,7 @@ public class RegisterView : MonoBehaviour
     public Toggle toggle;
     private LoginManager loginManager;
     public Text TipsTxt;
+    private string sentPhoneNum;
 
     void Start()
     {
@@ -91,6 +92,7 @@ public class RegisterView : MonoBehaviour
         data["mobile"] = phoneNumTxt.text;
         data["check"] = codeTxt.text;
         data["password"] = passwordTxt.text;
+        sentPhoneNum = phoneNumTxt.text;
 
         string str = JsonMapper.ToJson(data);
         HttpUtil.instance.post(PathConfig.registerUrl, str, registBack, registBackError);
@@ -116,7 +118,7 @@ public class RegisterView : MonoBehaviour
 
     private void registBackError(WWW www)
     {
-        
+        TipsTxt.text = "网络连接失败，请重试";
     }
 
     private void registBack(WWW www)
@@ -127,7 +129,7 @@ public class RegisterView : MonoBehaviour
         {
             case 1:
                 UserInfo.nickname = "新用户";
-                UserInfo.UserID = phoneNumTxt.text;
+                UserInfo.UserID = sentPhoneNum;
                 UserInfo.Token = (string)rev["token"];
                 TipsTxt.text = string.Empty;
                 loginManager.onLoginSuccess();

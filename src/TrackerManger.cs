@@ -173,7 +173,7 @@ public class TrackerManger : MonoBehaviour
             return;
         focusing = true;
         model.transform.position = model.GetComponent<ARPrefabEntity>().startPos;
-        model.transform.Rotate(model.GetComponent<ARPrefabEntity>().startRotation);
+        model.transform.rotation = Quaternion.Euler(model.GetComponent<ARPrefabEntity>().startRotation);
         modelController.mTarget.transform.rotation = Quaternion.identity;
         modelController.mTarget.transform.position = Vector3.zero;
         // The model's parent becomes the rotated object, so ModelController gestures then move it
@@ -249,7 +249,9 @@ public class TrackerManger : MonoBehaviour
 
     void changeAnimator()
     {
-       model.GetComponentInChildren<Animator>().SetInteger("pose", 0);
+       // The model may have been destroyed by a new find since this was invoked.
+       if (model != null)
+           model.GetComponentInChildren<Animator>().SetInteger("pose", 0);
     }
     public void changeToPreViewMode()
     {

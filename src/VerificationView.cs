@@ -65,8 +65,9 @@ public class VerificationView : MonoBehaviour
 
     void submitBtnOnClick()
     {
-        // The empty check comes first so int.Parse never sees an empty string.
-        if (answerTxt.text != string.Empty && int.Parse(answerTxt.text) == answer)
+        // An answer that is no whole number, such as a lone minus sign, counts as wrong.
+        int given;
+        if (answerTxt.text != string.Empty && int.TryParse(answerTxt.text, out given) && given == answer)
         {
             settingGroup.SetActive(true);
             VerificationGroup.SetActive(false);

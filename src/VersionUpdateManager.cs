@@ -355,7 +355,7 @@ public class VersionUpdateManager : MonoBehaviour {
     void tryLogin()
     {
         text.text = "tryLogin";
-        if (UserInfo.UserID != null && UserInfo.Token != null)
+        if (!string.IsNullOrEmpty(UserInfo.UserID) && !string.IsNullOrEmpty(UserInfo.Token))
         {
             JsonData data = new JsonData();
             data["mobile"] = UserInfo.UserID;

@@ -56,6 +56,6 @@ public class chooseView : MonoBehaviour
         buttonPanel.GetComponent<RectTransform>().sizeDelta = new Vector2(Global.scale * ((btnCount / 2) + 1) * (size.x + widthSpace), buttonPanel.GetComponent<RectTransform>().sizeDelta.y);
 
         // 手机适配，设置每个Entity的cellSize
-        buttonPanel.GetComponent<GridLayoutGroup>().cellSize = new Vector2((size.x + widthSpace) * Global.scale, (size.x + heightSpace) * Global.scale);
+        buttonPanel.GetComponent<GridLayoutGroup>().cellSize = new Vector2((size.x + widthSpace) * Global.scale, (size.y + heightSpace) * Global.scale);
     }
 }

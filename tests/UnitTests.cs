@@ -85,6 +85,22 @@ public class UnitTests
     }
 
     [Fact]
+    public void ChooseViewTakesTheGridCellHeightFromTheButtonHeight()
+    {
+        GameObject panel = new GameObject("panel");
+        panel.AddComponent<GridLayoutGroup>();
+        GameObject go = new GameObject("choose");
+        go.SetActive(false);
+        chooseView view = go.AddComponent<chooseView>();
+        view.buttonPanel = panel;
+        view.setSize(new Vector2(100, 40));
+        Assert.Equal(300 * Global.scale, panel.GetComponent<GridLayoutGroup>().cellSize.x);
+        Assert.Equal(50 * Global.scale, panel.GetComponent<GridLayoutGroup>().cellSize.y);
+        Object.Destroy(panel);
+        Object.Destroy(go);
+    }
+
+    [Fact]
     public void PhoneNumbersFollowTheCarrierPatterns()
     {
         Assert.True(PhoneNumUtil.isPhoneNumCorrect("13800000000"));

@@ -68,6 +68,7 @@ namespace FileUpdate
                     byte[] file = File.ReadAllBytes(Application.persistentDataPath + "/" + fdata.m_name);
                     MD5 md5 = MD5.Create();
                     byte[] result = md5.ComputeHash(file);
+                    md5.Clear();
                     string fileMD5 = string.Empty;
                     // Each hash byte is written in decimal with no padding or separator, e.g.
                     // bytes 10 and 255 give "10255".
