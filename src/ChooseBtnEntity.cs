@@ -59,8 +59,8 @@ public class ChooseBtnEntity : MonoBehaviour{
 			backobj.callbackObj.GetComponent<Image> ().sprite = Sprite.Create (backobj.www.texture, new Rect (Vector2.zero, new Vector2 (backobj.www.texture.width, backobj.www.texture.height)), new Vector2 (0.5f, 0.5f));
 
 			// Scaled by Global.scale so buttons keep their size relative to a 1024x768 layout.
-			gameObject.transform.localScale=new UnityEngine.Vector3(Global.scale,Global.scale,1f);
-			cView.setSize(new UnityEngine.Vector2(backobj.www.texture.width,backobj.www.texture.height));
+			gameObject.transform.localScale=new Vector3(Global.scale,Global.scale,1f);
+			cView.setSize(new Vector2(backobj.www.texture.width,backobj.www.texture.height));
 			gameObject.SetActive(true);
 		}
 		else{

@@ -122,7 +122,6 @@ public class ColorFillManager : MonoBehaviour {
         mTarget.transform.position += new Vector3(message.mVector2.x, message.mVector2.y, 0) * moveSpeed;
         Vector3 tempPostion = mTarget.transform.position;
         // The clamp ignores the current scale, so a zoomed picture uses the same pan limits.
-        float s = mTarget.transform.localScale.x;
         if (tempPostion.x < LeftEdge)
         {
             tempPostion.x = LeftEdge;

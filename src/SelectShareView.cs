@@ -45,7 +45,7 @@ public class SelectShareView : MonoBehaviour
             NetConnectEntity.instance.Toast.creatToast("保存成功\n" + imgPath.Remove(imgPath.LastIndexOf("/")));
         });
 
-        BackObj bo = new BackObj(new System.Action<BackObj>(callback));
+        BackObj bo = new BackObj(callback);
         AssetFactory.instance.getAsset("file:///" + imgPath, bo, printImg.gameObject);
 	}
 

@@ -45,7 +45,7 @@ public class SelectView : MonoBehaviour
         // Global.modelIndex must be a key in modelDictionary or this throws.
         nameText.text = DataManager.instance.modelDictionary[Global.modelIndex].cnName;
 
-        BackObj bo = new BackObj(new System.Action<BackObj>(callback));
+        BackObj bo = new BackObj(callback);
         // The model's showImgFileName is mapped to a file entry, and its HttpName under the
         // download path is loaded as a file URL; callback puts the result on image.
         AssetFactory.instance.getAsset("file:///" + PathConfig.downloadPath + DataManager.instance.fileDictionary[DataManager.instance.modelDictionary[Global.modelIndex].showImgFileName].HttpName, bo, image.gameObject);

@@ -111,7 +111,6 @@ public class TestXmlRead : MonoBehaviour
             // root of Version.xml must deserialize as a list of FileData.
             byte[] bArr = Encoding.UTF8.GetBytes(www.text);
             MemoryStream stream = new MemoryStream(bArr);
-            var reader = new StreamReader(stream);
             XmlReader xr = XmlReader.Create(stream);
             XmlSerializer xs = new XmlSerializer(typeof(List<FileData>));
             List<FileData> obj = (List<FileData>)xs.Deserialize(xr);

@@ -14,7 +14,7 @@ public class testDownload : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        process.text = "process: " + 0.85f * 100; ;
+        process.text = "process: " + 0.85f * 100;
 	}
 
     /// <summary>
