@@ -89,7 +89,7 @@ public class ColorFillManager : MonoBehaviour {
         minScaleVector = new Vector3(minScale, minScale, minScale);
         IT = gameObject.AddComponent<InputTrigger>();
         IT.mMove = OnTouchMove;
-        IT.mScrool = OnMouseScroll;
+        IT.mScroll = OnMouseScroll;
         imgWidth = mTarget.GetComponent<RectTransform>().sizeDelta.x;
         imgHeight = mTarget.GetComponent<RectTransform>().sizeDelta.y;
         IT.mScale = OnScale;

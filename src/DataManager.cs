@@ -168,32 +168,32 @@ public class DataManager : MonoBehaviour {
         // Loading a record also rewrites its file; an empty or missing file gives an empty
         // dictionary.
         List<FillingRecordData> list = XmlUtil.ReadXml<List<FillingRecordData>>(PathConfig.localFilePath + "FillingRecordData_" + modelId + ".xml");
-        Dictionary<string, int> fillingRecordDictory;
+        Dictionary<string, int> fillingRecordDictionary;
         if (list != null)
         {
-            fillingRecordDictory = new Dictionary<string, int>();
+            fillingRecordDictionary = new Dictionary<string, int>();
             foreach (FillingRecordData frd in list)
             {
                 // Duplicate part names in the file would throw on Add.
-                fillingRecordDictory.Add(frd.name, frd.colorIndex);
+                fillingRecordDictionary.Add(frd.name, frd.colorIndex);
             }
-            setModelFillingRecord(modelId, fillingRecordDictory);
+            setModelFillingRecord(modelId, fillingRecordDictionary);
         }
         else
         {
-            fillingRecordDictory = new Dictionary<string, int>();
+            fillingRecordDictionary = new Dictionary<string, int>();
         }
-        return fillingRecordDictory;
+        return fillingRecordDictionary;
     }
 
-    public void setModelFillingRecord(string modelId, Dictionary<string,int> fillingRecordDictory)
+    public void setModelFillingRecord(string modelId, Dictionary<string,int> fillingRecordDictionary)
     {
         List<FillingRecordData> list = new List<FillingRecordData>();
-        foreach(string name in fillingRecordDictory.Keys)
+        foreach(string name in fillingRecordDictionary.Keys)
         {
             FillingRecordData frd = new FillingRecordData();
             frd.name = name;
-            frd.colorIndex = fillingRecordDictory[name];
+            frd.colorIndex = fillingRecordDictionary[name];
             list.Add(frd);
         }
         // An empty record is never written, so clearing every fill leaves the old file on disk.

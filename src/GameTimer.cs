@@ -39,7 +39,7 @@ public class GameTimer : MonoBehaviour {
 		}
 	}
 	
-	public static GameTimer AddGameTime(GameObject go,float length,bool loop=false,int loopNunber=1,TimeEnd end=null)
+	public static GameTimer AddGameTime(GameObject go,float length,bool loop=false,int loopNumber=1,TimeEnd end=null)
 	{
 		GameTimer timer=go.AddComponent<GameTimer>();
 		timer.mLength=length;
@@ -52,7 +52,7 @@ public class GameTimer : MonoBehaviour {
 		else
 		{
 			// Ignored when loop is true; a value of 1 fires once.
-			timer.mLoopNumber=loopNunber;
+			timer.mLoopNumber=loopNumber;
 		}
 		return timer;
 	}

@@ -15,7 +15,7 @@ public class InputTrigger : MonoBehaviour {
 	public InputEvent mClickUp;
 	public InputEvent mClickGameObject;
 	public InputEvent mMove;
-	public InputEvent mScrool;
+	public InputEvent mScroll;
 	public InputEvent mScale;
 	
 	void Awake()
@@ -80,14 +80,11 @@ public class InputTrigger : MonoBehaviour {
 		}
 	}
 	
-	/// <summary>
-	/// Message name "Scroll" maps to the delegate spelled mScrool.
-	/// </summary>
 	void Scroll(InputData dt)
 	{
-		if(mScrool!=null)
+		if(mScroll!=null)
 		{
-			mScrool(dt);
+			mScroll(dt);
 		}
 	}
 	

@@ -25,7 +25,7 @@ public class ModelController : MonoBehaviour {
         // be null and each handler checks for that.
         IT = gameObject.AddComponent<InputTrigger>();
         IT.mMove = OnTouchMove;
-        IT.mScrool = OnMouseScroll;
+        IT.mScroll = OnMouseScroll;
         IT.mScale = OnScale;
     }
 	

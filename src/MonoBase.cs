@@ -70,7 +70,7 @@ public class MonoBase : MonoBehaviour {
 	/// Hands back only the first GameObject in the bundle, then unloads the bundle but keeps the
 	/// objects loaded from it.
 	/// </summary>
-	protected IEnumerator LoadObjectFromAsssetBundle(AssetBundle ab,Action<GameObject> callback) 
+	protected IEnumerator LoadObjectFromAssetBundle(AssetBundle ab,Action<GameObject> callback) 
 	{
 		AssetBundleRequest abr = ab.LoadAllAssetsAsync<GameObject>();
 		yield return abr;
@@ -80,7 +80,7 @@ public class MonoBase : MonoBehaviour {
 
 	#endregion
 
-	#region Chid----------------------------------------
+	#region Child----------------------------------------
 
 	/// <summary>
 	/// Each child is detached before Destroy so childCount drops at once; Destroy is deferred to

@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class PathConfig {
 
-	private static string servierUrl = "http://www.arcolor.example";
-	public static string sendMessageUrl = servierUrl + "/sendsms.php";
-	public static string loginUrl = servierUrl + "/arapp/appLogin.php";
-	public static string registerUrl = servierUrl + "/arapp/appRegister.php";
-	public static string findPasswordUrl = servierUrl + "/arapp/findpwd.php";
-	public static string changePasswordUrl = servierUrl + "/arapp/changepwd.php";
-	public static string changeNicknameUrl = servierUrl + "/arapp/changeNickname.php";
+	private static string serverUrl = "http://www.arcolor.example";
+	public static string sendMessageUrl = serverUrl + "/sendsms.php";
+	public static string loginUrl = serverUrl + "/arapp/appLogin.php";
+	public static string registerUrl = serverUrl + "/arapp/appRegister.php";
+	public static string findPasswordUrl = serverUrl + "/arapp/findpwd.php";
+	public static string changePasswordUrl = serverUrl + "/arapp/changepwd.php";
+	public static string changeNicknameUrl = serverUrl + "/arapp/changeNickname.php";
 
 	//分享图片路径
 	public static string arShareImgPath = localFilePath + "arShareImgPath.png";
@@ -29,11 +29,11 @@ public class PathConfig {
 			if( _downloadAssetsPath == null ) {
 				//区分平台加载
 				if (Application.platform == RuntimePlatform.Android) {
-					_downloadAssetsPath = servierUrl + "/arapp/Android/";
+					_downloadAssetsPath = serverUrl + "/arapp/Android/";
 				} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
-					_downloadAssetsPath = servierUrl + "/arapp/Ios/";
+					_downloadAssetsPath = serverUrl + "/arapp/Ios/";
 				} else {
-					_downloadAssetsPath = servierUrl + "/arapp/Android/";
+					_downloadAssetsPath = serverUrl + "/arapp/Android/";
 				}
 
 			}

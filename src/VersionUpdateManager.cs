@@ -360,10 +360,10 @@ public class VersionUpdateManager : MonoBehaviour {
             JsonData data = new JsonData();
             data["mobile"] = UserInfo.UserID;
             data["token"] = UserInfo.Token;
-            string token = JsonMapper.ToJson(data);
+            string str = JsonMapper.ToJson(data);
             // Login is attempted only when both values are set; any outcome goes on to the next
             // scene.
-            HttpUtil.instance.post(PathConfig.loginUrl, token, LoginCallBack, loginFail);
+            HttpUtil.instance.post(PathConfig.loginUrl, str, LoginCallBack, loginFail);
         }
         else
             runNextScene();
